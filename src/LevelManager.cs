@@ -1,5 +1,9 @@
 using UnityEngine;
 using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
 /// <summary>
 /// Inspector settings for the level generator and test modes; in GAMEMODE none of them are read in
 /// Awake except levelMode.
@@ -206,7 +210,7 @@ public class LevelManager : MonoBehaviour
         level.maxSpeed = 0.2f;
         level.bubbleNum = 20;
         level.bubbleColors = new int[0];
-        level.infos = new int[1];
+        level.infos = new int[1] { 1 };
 
         level.win = 5;
 
@@ -485,6 +489,17 @@ public class LevelManager : MonoBehaviour
                     pGrid.grid[col, row].bubbleType = pGrid.grid[7 - col, row].bubbleType;
             }
         }
+
+        // The mirror replaces the left neighbours of an even row's middle cell, which may have been
+        // its only support, so cells with no support above are cleared again from the top down.
+        for (int row = 1; row < pGrid.rows; row++)
+        {
+            for (int col = 0; col < MAXCOLS; col++)
+            {
+                if (Misc.IsIndexValid(new Index(row, col), MAXCOLS) && Misc.IsEmptyBubbleGrid(Misc.GetNeighboursTop(new Index(row, col)), pGrid))
+                    pGrid.grid[col, row].bubbleType = BubbleType.None;
+            }
+        }
      }
     /// <summary>
     /// Draws random cells from pIndex until one holds a real bubble, skipping None, Missing and
@@ -534,9 +549,9 @@ public class LevelManager : MonoBehaviour
 
         while (!notAccepted)
         {
-            // Random.Range with ints excludes the upper bound. Rows run 2..rows-1; columns run
-            // 1..cols-3 on even rows and 1..cols-4 on odd rows.
-            randomI.row = UnityEngine.Random.Range(2, pGrid.rows);
+            // Random.Range with ints excludes the upper bound. Rows run 2..rows-2, so the lower
+            // neighbours stay on the grid; columns run 1..cols-3 on even rows and 1..cols-4 on odd rows.
+            randomI.row = UnityEngine.Random.Range(2, pGrid.rows - 1);
             if (randomI.row % 2 == 0)
                 randomI.col = UnityEngine.Random.Range(1, pGrid.cols - 2);
             else
@@ -597,12 +612,13 @@ public class LevelManager : MonoBehaviour
                     notAccepted = true;
                 }
 
-                saveCount += 1;
-                if (saveCount > saveCountNum)
-                {
-                    Debug.Log("saveCount Big");
-                    break;
-                }
+            }
+            // Every draw counts toward the attempt cap, so a grid with no room ends the search.
+            saveCount += 1;
+            if (saveCount > saveCountNum)
+            {
+                Debug.Log("saveCount Big");
+                break;
             }
 
 
@@ -614,7 +630,7 @@ public class LevelManager : MonoBehaviour
 
     /// <summary>
     /// Searches for a TriangleUp anchor whose two lower neighbours, (+1, 0) and (+1, -1), hold
-    /// plain bubbles with support around them. Rows start at 1.
+    /// plain bubbles with support around them. Rows run 1..rows-2, so those neighbours stay on the grid.
     /// </summary>
     private Index GetBubbleTriangleUp(BubbleGrid pGrid)
     {
@@ -624,7 +640,7 @@ public class LevelManager : MonoBehaviour
 
         while (!notAccepted)
         {
-            randomI.row = UnityEngine.Random.Range(1, pGrid.rows);
+            randomI.row = UnityEngine.Random.Range(1, pGrid.rows - 1);
             if (randomI.row % 2 == 0)
                 randomI.col = UnityEngine.Random.Range(1, pGrid.cols - 2);
             else
@@ -674,14 +690,14 @@ public class LevelManager : MonoBehaviour
                     notAccepted = true;
                 }
 
-                saveCount += 1;
-                if (saveCount > saveCountNum)
-                {
+            }
+            // Every draw counts toward the attempt cap, so a grid with no room ends the search.
+            saveCount += 1;
+            if (saveCount > saveCountNum)
+            {
 
-                    Debug.Log("saveCount Triangle Up");
-                    break;
-                }
-
+                Debug.Log("saveCount Triangle Up");
+                break;
             }
 
         }
@@ -751,13 +767,13 @@ public class LevelManager : MonoBehaviour
                     notAccepted = true;
                 }
 
-                saveCount += 1;
-                if (saveCount > saveCountNum)
-                {
+            }
+            // Every draw counts toward the attempt cap, so a grid with no room ends the search.
+            saveCount += 1;
+            if (saveCount > saveCountNum)
+            {
 
-                    Debug.Log("saveCount Triangle Down"); break;
-                }
-
+                Debug.Log("saveCount Triangle Down"); break;
             }
 
         }
@@ -831,14 +847,14 @@ public class LevelManager : MonoBehaviour
                     notAccepted = true;
                 }
 
-                saveCount += 1;
-                if (saveCount > saveCountNum)
-                {
+            }
+            // Every draw counts toward the attempt cap, so a grid with no room ends the search.
+            saveCount += 1;
+            if (saveCount > saveCountNum)
+            {
 
-                    Debug.Log("saveCount Line");
-                    break;
-                }
-
+                Debug.Log("saveCount Line");
+                break;
             }
 
         }
@@ -879,13 +895,14 @@ public class LevelManager : MonoBehaviour
             }
             else
             {
-                // Only draws that land on a plain bubble count toward the attempt cap.
-                saveCount += 1;
-                if (saveCount > saveCountNum)
-                {
-                   Debug.Log("saveCount One");
-                    break;
-                }
+                notAccepted = true;
+            }
+            // Every draw counts toward the attempt cap, so a grid with no room ends the search.
+            saveCount += 1;
+            if (saveCount > saveCountNum)
+            {
+               Debug.Log("saveCount One");
+                break;
             }
 
 
@@ -894,8 +911,37 @@ public class LevelManager : MonoBehaviour
 
         return randomI;
     }
+    /// <summary>
+    /// Writes the level to Application.dataPath/Resources/fileName in the text form LevelLoader
+    /// reads: one key=value line per Level field, arrays comma separated, then one line per grid
+    /// row of BubbleType numbers.
+    /// </summary>
     private void PrintFile(Level pLevel, string fileName)
     {
+        StringBuilder text = new StringBuilder();
+        foreach (FieldInfo field in typeof(Level).GetFields())
+        {
+            object value = field.GetValue(pLevel);
+            if (value is int[])
+                text.AppendLine(field.Name + "=" + string.Join(",", (int[])value));
+            else if (!(value is BubbleGrid))
+                text.AppendLine(field.Name + "=" + Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+        for (int row = 0; row < pLevel.bubbleGrid.rows; row++)
+        {
+            for (int col = 0; col < pLevel.bubbleGrid.cols; col++)
+            {
+                text.Append((int)pLevel.bubbleGrid.grid[col, row].bubbleType);
+                text.Append(col < pLevel.bubbleGrid.cols - 1 ? " " : "\n");
+            }
+        }
+
+        string path = Path.Combine(Application.dataPath, "Resources", fileName);
+        File.WriteAllText(path, text.ToString());
+        if (levelEditor.copyToClipBoard)
+            ClipboardHelper.clipBoard = text.ToString();
+        if (levelEditor.openFileAfterGeneration)
+            Application.OpenURL(path);
     }
 
 
@@ -904,6 +950,8 @@ public class LevelManager : MonoBehaviour
     void Start()
     {
         GoogleAnalyticsV3.getInstance().LogEvent("Game", "Started", "Started", GameManager.Instance().currentLevel);
+        // A played game is counted once by the menu's AdChecker when the player returns.
+        GameManager.Instance().returnFromGame = true;
 
         // Booster slots unlock by level: one slot at level 4, then one more every ten levels up to
         // six at level 50. A new int[1] holds the single id 0. Below level 4 the loaded value

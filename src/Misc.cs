@@ -222,12 +222,12 @@ public static class Misc {
 	
 	/// <summary>
 	/// Column count 9 is fixed here rather than read from the grid. Empty, Missing and Helper cells
-	/// all count as vacant; returns true for an empty index array.
+	/// all count as vacant, as do cells below the last row; returns true for an empty index array.
 	/// </summary>
 	public static bool IsEmptyBubbleGrid(Index[] pIndex, BubbleGrid pGrid){
 		bool result = true;
 		for (int n = 0; n < pIndex.Length; n++){
-			if (Misc.IsIndexValid(pIndex[n], 9)){
+			if (Misc.IsIndexValid(pIndex[n], 9) && pIndex[n].row < pGrid.rows){
 				// The grid array is indexed column first, then row.
 				if (pGrid.grid[pIndex[n].col, pIndex[n].row].bubbleType != BubbleType.Empty &&
 					pGrid.grid[pIndex[n].col, pIndex[n].row].bubbleType != BubbleType.Missing &&

@@ -13,6 +13,7 @@ public class PopUpFailMoreAds : MonoBehaviour {
 	}
 	
 	void OnEnable() {
+		AdColonyAdAgent.OnV4VCResult += OnV4VCResult;
 		if (GameManager.Instance().characterNumber == 1) {
 			boy.SetActive(true);
 			girl.SetActive(false);
@@ -30,6 +31,17 @@ public class PopUpFailMoreAds : MonoBehaviour {
 	/// </summary>
 	public void WatchMovie() {
 		AdColonyAdAgent.Instance().ShowV4VC();	
+	}
+	
+	void OnDisable() {
+		AdColonyAdAgent.OnV4VCResult -= OnV4VCResult;
+	}
+	
+	/// <summary>
+	/// The rewarded video's result: a finished video grants Again.
+	/// </summary>
+	void OnV4VCResult(bool pSuccess, string pName, int pAmount) {
+		if (pSuccess) Again();
 	}
 	
 	public void Next() {

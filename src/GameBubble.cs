@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A bubble in the scene: on the grid, in the shooter or in flight.
+/// </summary>
+public class GameBubble : MonoBehaviour
+{
+	public BubbleType bubbleType;
+}

@@ -1,0 +1,5 @@
+public enum ShooterState
+{
+	SHOOT,
+	WAIT
+}
