@@ -108,6 +108,9 @@ public class PlayTests : GameTest
 			Assert.Equal(stars, new[] { success.star1, success.star2, success.star3 }.Count(star => star.activeSelf));
 			Assert.Equal(stars, GameManager.Instance().GetLevelStars(1));
 		}
+		StarBar.Instance().UpdateStars(0.31f);
+		LevelManager.Instance().LoadLevel();
+		Assert.Equal(3, GameManager.Instance().GetLevelStars(1));
 	}
 
 	[Fact]
