@@ -120,13 +120,43 @@ public static class Host
 		GameManager game = GameManager.Instance();
 		if (scene == MENUSCENE)
 		{
-			Console.WriteLine("menu: diamonds " + MenuGUI.Instance().diamonds.text + ", hearts " + game.heart);
+			GenderSelectorTutorial selector = (GenderSelectorTutorial)UnityEngine.Object.FindObjectsOfType(typeof(GenderSelectorTutorial))[0];
+			Console.WriteLine("menu: diamonds " + MenuGUI.Instance().diamonds.text + ", hearts " + game.heart + ", character " + (selector.boy.activeSelf ? "boy" : "") +
+				(selector.girl.activeSelf ? "girl" : "") + ", IosCheck " + (UnityEngine.Object.FindObjectsOfType(typeof(IosCheck)).Length > 0 ? "shown" : "hidden"));
+			foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(typeof(VertexGradientMenu)))
+			{
+				Mesh mesh = ((VertexGradientMenu)found).GetComponent<MeshFilter>().mesh;
+				Console.WriteLine(((Component)found).gameObject.name + ": " + mesh.vertices.Length + " vertices, colours" + string.Concat(Array.ConvertAll(mesh.colors, c => " (" + c.r + " " + c.g + " " + c.b + ")")));
+			}
+			foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMaxTextWidth)))
+			{
+				tk2dTextMesh text = ((tk2dTextMaxTextWidth)found).GetComponent<tk2dTextMesh>();
+				Console.WriteLine("\"" + text.text + "\" at scale " + text.scale.x.ToString("0.00", CultureInfo.InvariantCulture));
+			}
 			return;
 		}
 		LevelManager level = LevelManager.Instance();
 		Console.WriteLine("state " + level.levelState + ", pop-up " + PopUpManager.Instance().currentPopUpState + ", moves " + level.bubblesLeft +
 			", score " + level.score + (level.goal == 0 ? ", bubbles to clear " + level.currentGoal : ", toys freed " + level.currentGoal + "/" + level.goal) +
 			", stars " + StarBar.Instance().shouldPercent.ToString("0.00", CultureInfo.InvariantCulture) + ", diamonds " + game.diamonds + ", hearts " + game.heart);
+		if (PopUpManager.Instance().currentPopUpState != PopUpState.NONE)
+		{
+			string shown = "";
+			foreach (Transform part in PopUpManager.Instance().popUps[(int)PopUpManager.Instance().currentPopUpState - 1].GetComponentsInChildren<Transform>())
+			{
+				tk2dTextMesh text = part.GetComponent<tk2dTextMesh>();
+				shown += " " + (text != null ? "\"" + text.text + "\"" : part.gameObject.name);
+			}
+			Console.WriteLine("pop-up shows" + shown);
+		}
+		string slots = "";
+		for (int n = 0; n < GUIManager.Instance().boosterButtons.Length; n++)
+		{
+			if (GUIManager.Instance().boosterButtons[n].activeSelf)
+				slots += " " + n;
+		}
+		Console.WriteLine("booster slots" + slots + "; trajectory " + game.boosterTraj + ", all colours " + game.boosterAll + ", bomb " + game.boosterBomb +
+			", atom bomb " + game.boosterAtom + ", line bomb " + game.boosterLine + ", eat colours " + game.boosterPack);
 		Quaternion aim = Shooter.Instance().transform.rotation;
 		string dots = "";
 		foreach (Transform dot in Shooter.Instance().trajectoryPoints)

@@ -14,7 +14,7 @@ public class SceneTests : GameTest
 		string printed = output.ToString();
 		Assert.Contains("MasterAudio: Pop\nstate PLAY, pop-up NONE, moves 11, score 50, bubbles to clear 25, stars 0.13", printed.Replace("\r", ""));
 		Assert.Contains("     .   .   .   .   .   .   .   .\n   .   .   .   .   .   .   .   .   .\nGoogleAnalytics: Game/Lost/Give up/1", printed.Replace("\r", ""));
-		Assert.EndsWith("Application.LoadLevel: scene 2\nEnglish\nmenu: diamonds 10, hearts 5\n", printed.Replace("\r", ""));
+		Assert.Contains("Application.LoadLevel: scene 2\nEnglish\nmenu: diamonds 10, hearts 5, character boy, IosCheck hidden\n", printed.Replace("\r", ""));
 	}
 
 	[Fact]
