@@ -138,7 +138,8 @@ public static class Host
 		LevelManager level = LevelManager.Instance();
 		Console.WriteLine("state " + level.levelState + ", pop-up " + PopUpManager.Instance().currentPopUpState + ", moves " + level.bubblesLeft +
 			", score " + level.score + (level.goal == 0 ? ", bubbles to clear " + level.currentGoal : ", toys freed " + level.currentGoal + "/" + level.goal) +
-			", stars " + StarBar.Instance().shouldPercent.ToString("0.00", CultureInfo.InvariantCulture) + ", diamonds " + game.diamonds + ", hearts " + game.heart);
+			", stars " + StarBar.Instance().shouldPercent.ToString("0.00", CultureInfo.InvariantCulture) + ", diamonds " + game.diamonds + ", hearts " + game.heart +
+			", grid top " + GameGrid.Instance().transform.position.y.ToString("0.00", CultureInfo.InvariantCulture));
 		if (PopUpManager.Instance().currentPopUpState != PopUpState.NONE)
 		{
 			string shown = "";
