@@ -170,7 +170,7 @@ public static class Host
 			", aim " + Math.Round(2 * Math.Atan2(aim.z, aim.w) * 180 / Math.PI + 90) + ", trajectory" + dots);
 
 		GameBubble[,] bubbles = GameGrid.Instance().bubbles;
-		int rows = LevelManager.Instance().currentLevel.bubbleGrid.rows;
+		int rows = level.currentLevel.bubbleGrid.rows;
 		for (int row = 0; row < bubbles.GetLength(1); row++)
 		{
 			string line = row % 2 == 0 ? "" : "  ";
@@ -201,8 +201,9 @@ public static class Host
 		camera.transform.position = new Vector3(0, 0, -10);
 
 		LevelData data = Make<LevelData>("LevelData", null, 0, 0);
-		for (int n = 1; Resources.Load("Level_" + n) != null; n++)
-			data.Waves.Add((TextAsset)Resources.Load("Level_" + n));
+		TextAsset wave;
+		while ((wave = (TextAsset)Resources.Load("Level_" + (data.Waves.Count + 1))) != null)
+			data.Waves.Add(wave);
 
 		Make<GameGrid>("GameGrid", null, 0, 0);
 
