@@ -589,9 +589,8 @@ public class LevelManager : MonoBehaviour
                             type == BubbleType.TriangleDown ||
                             type == BubbleType.One)
                     {
-                        // A bad neighbour only marks the index as (-1, -1). The support check
-                        // below still decides whether the loop ends, and the caller rejects the
-                        // index if it is invalid.
+                        // A bad neighbour marks the index as (-1, -1), which the draw then never
+                        // accepts, so the search goes on.
                         randomI.col = -1;
                         randomI.row = -1;
                     }
@@ -606,7 +605,7 @@ public class LevelManager : MonoBehaviour
 
                 }
 
-                if (accepted)
+                if (accepted && randomI.row >= 0)
                 {
                     //finish WE GOT ONE BBY
                     notAccepted = true;
@@ -684,7 +683,7 @@ public class LevelManager : MonoBehaviour
                 }
                 //check if placement ok
 
-                if (!Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[0]), pGrid) &&
+                if (randomI.row >= 0 && !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[0]), pGrid) &&
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[1]), pGrid))
                 {
                     notAccepted = true;
@@ -761,7 +760,7 @@ public class LevelManager : MonoBehaviour
                 }
                 //check if placement ok
 
-                if (!Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[0]), pGrid) &&
+                if (randomI.row >= 0 && !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[0]), pGrid) &&
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[1]), pGrid))
                 {
                     notAccepted = true;
@@ -840,7 +839,7 @@ public class LevelManager : MonoBehaviour
                 }
                 //check if placement ok
 
-                if (!Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourBig[0]), pGrid) &&
+                if (randomI.row >= 0 && !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourBig[0]), pGrid) &&
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourBig[1]), pGrid) &&
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourBig[2]), pGrid))
                 {
@@ -1094,6 +1093,9 @@ public class LevelManager : MonoBehaviour
         if (stars > 0.6f)
         {
             //2stars
+            if (GameManager.Instance().GetLevelStars(GameManager.Instance().currentLevel) < 2)
+                highscore = true;
+
             MasterAudio.PlaySoundAndForget("Success");
             PopUpManager.Instance().SetPopUp(PopUpState.FINISHED);
             MySingleton<PopUpSuccess>.Instance.SetStars(2, highscore);
@@ -1103,6 +1105,9 @@ public class LevelManager : MonoBehaviour
         if (stars > 0.3f)
         {
             //1star
+            if (GameManager.Instance().GetLevelStars(GameManager.Instance().currentLevel) < 1)
+                highscore = true;
+
             MasterAudio.PlaySoundAndForget("Success");
             PopUpManager.Instance().SetPopUp(PopUpState.FINISHED);
             MySingleton<PopUpSuccess>.Instance.SetStars(1, highscore);

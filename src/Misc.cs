@@ -99,12 +99,13 @@ public static class Misc {
 		
 		if (row % 2 == 0) {
 			col = Mathf.FloorToInt(x / (2 * GameGrid.Instance().bubbleSize)) - 1;
-			// The clamp is applied before the col++ below, so the final column is at most
-			// levelSize.col-1 on even rows and levelSize.col on odd rows.
-			if (col > GameGrid.Instance().levelSize.col-2) col = GameGrid.Instance().levelSize.col-2;
+			// The row-- below makes this branch's rows odd and the other's even, and the col++ comes
+			// after the clamps, so the final column is at most levelSize.col-2 on odd rows and
+			// levelSize.col-1 on even rows.
+			if (col > GameGrid.Instance().levelSize.col-3) col = GameGrid.Instance().levelSize.col-3;
 		} else {
 			col = Mathf.FloorToInt((x-GameGrid.Instance().bubbleSize)/(2 * GameGrid.Instance().bubbleSize));
-			if (col > GameGrid.Instance().levelSize.col-1) col = GameGrid.Instance().levelSize.col-1;
+			if (col > GameGrid.Instance().levelSize.col-2) col = GameGrid.Instance().levelSize.col-2;
 		}
 		
 		

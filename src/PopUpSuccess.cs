@@ -65,8 +65,7 @@ public class PopUpSuccess : MySingleton<PopUpSuccess>
 	}
 
     /// <summary>
-    /// Values outside 0..3 change nothing. With pBonus, 1 star pays 1, 2 stars pay 2 and 3 stars
-    /// pay 1 diamond.
+    /// Values outside 0..3 change nothing. With pBonus, each star pays 1 diamond.
     /// </summary>
     public void SetStars(int pNumber, bool pBonus)
     {
@@ -108,7 +107,7 @@ public class PopUpSuccess : MySingleton<PopUpSuccess>
         if (pNumber == 3)
         {
             if (pBonus)
-                SetWon(1);
+                SetWon(3);
 
             star1.SetActive(true);
             star2.SetActive(true);

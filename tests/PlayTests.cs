@@ -45,6 +45,8 @@ public class PlayTests : GameTest
 		GameBubble landed = GameGrid.Instance().bubbles[4, 1] ?? GameGrid.Instance().bubbles[3, 1];
 		Vector3 cell = GameGrid.Instance().transform.position + Misc.IndexToPosition(Misc.PositionToIndex(landed.transform.localPosition - new Vector3(0.5f, -0.5f, 0))) + new Vector3(0.5f, -0.5f, 0);
 		Assert.Equal(cell, landed.transform.position);
+		foreach (int row in new[] { 2, 3 })
+			Assert.True(Misc.IsIndexValid(Misc.PositionToIndex(Misc.IndexToPosition(new Index(row, 0)) + Vector3.right * 100)));
 		ShootUp();
 		Assert.Equal(0, Count(BubbleType.Red));
 		Assert.Equal(BubbleType.Brick, Cell(0, 3));
@@ -81,7 +83,7 @@ public class PlayTests : GameTest
 		Assert.Equal(3, GameManager.Instance().GetLevelStars(2));
 		PopUpSuccess success = MySingleton<PopUpSuccess>.Instance;
 		Assert.True(success.star1.activeSelf && success.star2.activeSelf && success.star3.activeSelf && success.bonus.activeSelf);
-		Assert.Equal(11, GameManager.Instance().diamonds);
+		Assert.Equal(13, GameManager.Instance().diamonds);
 		Assert.Equal(5, GameManager.Instance().heart);
 	}
 
