@@ -10,12 +10,9 @@ public class AdChecker : MonoBehaviour {
 		{
 			GameManager.Instance().levelPlayed++;
 
-			float _currentLevel_ = GameManager.Instance().levelPlayed;
-			float result = _currentLevel_ % 10;
-
 			// Every 10th counted level prefers an AdColony video and falls back to an AdMob
 			// interstitial when none is available.
-			if(result == 0)
+			if(GameManager.Instance().levelPlayed % 10 == 0)
 			{
 				if(AdColonyAdAgent.Instance().normalVideoAvailable)
 				{
