@@ -508,10 +508,10 @@ public class LevelManager : MonoBehaviour
     private BubbleType GetRandom(Index[] pIndex, BubbleGrid pGrid)
     {
         BubbleType returnType = BubbleType.None;
-        bool notAccepted = false;
+        bool found = false;
         int saveCount = 0;
 
-        while (!notAccepted)
+        while (!found)
         {
             Index util = pIndex[UnityEngine.Random.Range(0, pIndex.Length)];
             if (Misc.IsIndexValid(util, pGrid.cols) &&
@@ -520,7 +520,7 @@ public class LevelManager : MonoBehaviour
                 (pGrid.grid[util.col, util.row].bubbleType != BubbleType.Helper)))
             {
                 returnType = pGrid.grid[util.col, util.row].bubbleType;
-                notAccepted = true;
+                found = true;
             }
             
 
@@ -543,11 +543,11 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     private Index GetBubbleBig(BubbleGrid pGrid)
     {
-        bool notAccepted = false;
+        bool found = false;
         Index randomI = new Index(-1, -1);
         int saveCount = 0;
 
-        while (!notAccepted)
+        while (!found)
         {
             // Random.Range with ints excludes the upper bound. Rows run 2..rows-2, so the lower
             // neighbours stay on the grid; columns run 1..cols-3 on even rows and 1..cols-4 on odd rows.
@@ -608,7 +608,7 @@ public class LevelManager : MonoBehaviour
                 if (accepted && randomI.row >= 0)
                 {
                     //finish WE GOT ONE BBY
-                    notAccepted = true;
+                    found = true;
                 }
 
             }
@@ -633,11 +633,11 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     private Index GetBubbleTriangleUp(BubbleGrid pGrid)
     {
-        bool notAccepted = false;
+        bool found = false;
         Index randomI = new Index(-1, -1);
         int saveCount = 0;
 
-        while (!notAccepted)
+        while (!found)
         {
             randomI.row = UnityEngine.Random.Range(1, pGrid.rows - 1);
             if (randomI.row % 2 == 0)
@@ -686,7 +686,7 @@ public class LevelManager : MonoBehaviour
                 if (randomI.row >= 0 && !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[0]), pGrid) &&
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[1]), pGrid))
                 {
-                    notAccepted = true;
+                    found = true;
                 }
 
             }
@@ -710,11 +710,11 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     private Index GetBubbleTriangleDown(BubbleGrid pGrid)
     {
-        bool notAccepted = false;
+        bool found = false;
         Index randomI = new Index(-1, -1);
         int saveCount = 0;
 
-        while (!notAccepted)
+        while (!found)
         {
             randomI.row = UnityEngine.Random.Range(2, pGrid.rows);
             if (randomI.row % 2 == 0)
@@ -763,7 +763,7 @@ public class LevelManager : MonoBehaviour
                 if (randomI.row >= 0 && !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[0]), pGrid) &&
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourTri[1]), pGrid))
                 {
-                    notAccepted = true;
+                    found = true;
                 }
 
             }
@@ -788,11 +788,11 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     private Index GetBubbleFour(BubbleGrid pGrid)
     {
-        bool notAccepted = false;
+        bool found = false;
         Index randomI = new Index(-1, -1);
         int saveCount = 0;
 
-        while (!notAccepted)
+        while (!found)
         {
             randomI.row = UnityEngine.Random.Range(1, pGrid.rows);
             if (randomI.row % 2 == 0)
@@ -843,7 +843,7 @@ public class LevelManager : MonoBehaviour
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourBig[1]), pGrid) &&
                    !Misc.IsEmptyBubbleGrid(Misc.GetNeighbours(neighbourBig[2]), pGrid))
                 {
-                    notAccepted = true;
+                    found = true;
                 }
 
             }
@@ -867,11 +867,11 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     private Index GetBubbleOne(BubbleGrid pGrid)
     {
-        bool notAccepted = false;
+        bool found = false;
         Index randomI = new Index(-1, -1);
         int saveCount = 0;
 
-        while (!notAccepted)
+        while (!found)
         {
             randomI.row = UnityEngine.Random.Range(1, pGrid.rows);
             if (randomI.row % 2 == 0)
@@ -894,7 +894,7 @@ public class LevelManager : MonoBehaviour
             }
             else
             {
-                notAccepted = true;
+                found = true;
             }
             // Every draw counts toward the attempt cap, so a grid with no room ends the search.
             saveCount += 1;
