@@ -250,8 +250,7 @@ public class LevelManager : MonoBehaviour
                     {
                         if (UnityEngine.Random.Range(0.0f, 1.0f) <= pDensity)
                         {
-                            Index ii = new Index(i, j);
-                            Index[] neighboursTop = Misc.GetNeighboursTop(ii);
+                            Index[] neighboursTop = Misc.GetNeighboursTop(bi);
 
                             // Picked before the entropy roll so a colour from the row above is
                             // ready when the roll fails.

@@ -425,8 +425,8 @@ public class Shooter : MonoBehaviour {
 	public void HandleTouchMoved (Finger f) {
 		Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(f.x, f.y));
 		
-		Vector3 screenPoint = transform.position;
-		_shootingAngle = Mathf.Rad2Deg * Mathf.Atan2(pos.y - screenPoint.y, pos.x - screenPoint.x);
+		Vector3 shooterPosition = transform.position;
+		_shootingAngle = Mathf.Rad2Deg * Mathf.Atan2(pos.y - shooterPosition.y, pos.x - shooterPosition.x);
 		
 		// Aim is clamped to 15..165 degrees so shots never go flat or downward.
 		if (_shootingAngle < _shootingMinAngle) _shootingAngle = _shootingMinAngle;
